@@ -1,0 +1,13 @@
+namespace Gardalia.Exceptions
+{
+    /// <summary>
+    /// Thrown when a map is corrupt.
+    /// </summary>
+    public class CorruptMapException : GardaliaException
+    {
+        public CorruptMapException()
+            : base()
+        {
+        }
+    }
+}

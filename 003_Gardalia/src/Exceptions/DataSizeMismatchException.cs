@@ -1,0 +1,13 @@
+namespace Gardalia.Exceptions
+{
+    /// <summary>
+    /// Thrown when data sizes do not match.
+    /// </summary>
+    public class DataSizeMismatchException : GardaliaException
+    {
+        public DataSizeMismatchException()
+            : base()
+        {
+        }
+    }
+}

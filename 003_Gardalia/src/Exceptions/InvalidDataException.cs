@@ -1,0 +1,12 @@
+using System;
+
+namespace Gardalia.Exceptions
+{
+    /// <summary>
+    /// Derives from Exception directly, so catching GardaliaException misses it.
+    /// </summary>
+    public class InvalidDataException : Exception
+    {
+        public InvalidDataException() { }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Gardalia.Exceptions
+{
+    /// <summary>
+    /// Raised with no message; the type alone carries the meaning.
+    /// </summary>
+    public class NoClientIdentException : GardaliaException
+    {
+		public NoClientIdentException()
+			: base()
+		{ }
+	}
+
+}

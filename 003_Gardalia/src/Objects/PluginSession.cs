@@ -1,0 +1,11 @@
+using Gardalia.Interfaces;
+
+namespace Gardalia.Objects
+{
+    /// <summary>
+    /// Has no members, so it holds no data yet.
+    /// </summary>
+    public class PluginSession
+    {
+    }
+}
