@@ -96,7 +96,7 @@ namespace Gardalia.Interfaces
         void UpdateMapEntry(string id, string parentid, string name, string path);
         void SwitchFileLocations(string fileid1, string fileid2);
         void MovePhysicalItem(string oldPath, string newPath);
-        void CreateNewFilesystemObject(File file, bool downloading);
+        void CreateNewFilesystemObject(Gardalia.Objects.File file, bool downloading);
         bool FileExistsUnderParentId(string parentid, string name);
         GardaliaFileData GetMetadataByParentIdAndName(string parentid, string name);
         bool HaveChildrenChanged(GardaliaFileData fileData);

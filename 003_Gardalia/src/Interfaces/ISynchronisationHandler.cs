@@ -4,12 +4,6 @@ using Gardalia.Objects;
 namespace Gardalia.Interfaces
 {
     /// <summary>
-    /// Raised when a backup root is added. It mirrors BackupRootRemovedDelegate.
-    /// </summary>
-    public delegate void BackupRootAddedDelegate(IBackupRoot addedBackupRoot);
-
-
-    /// <summary>
     /// Defines an object that implements the business logic
     /// read/write synchronisation of the local IMetaDataHandler.
     /// </summary>

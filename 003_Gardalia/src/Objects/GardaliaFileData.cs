@@ -339,7 +339,7 @@ namespace Gardalia.Objects
         {
             get
             {
-                return _allowreaddirty || _allowwritedirty || _changelogdirty || _checksumdirty || _dataiddirty || _downloadingdirty
+                return _allowreaddirty || _allowwritedirty || _changelogdirty || _checksumdirty || _dataiddirty || _deleteddirty || _downloadingdirty
                     || _downloadprefdirty || _duplicatedirty || _filenamedirty || _hashdirty || _hiddendirty || _iddirty
                     || _modifieddatedirty || _onlinedirty || _parentdirty || _readonlydirty || _rowversiondirty || _shareiddirty
                     || _sharetypedirty || _sizedirty || _unusedmapb1dirty || _donttransferdirty || _unusedb2dirty || _unusedb3dirty
@@ -704,8 +704,7 @@ namespace Gardalia.Objects
             _onlinedirty = true;
 
             _downloadpref = DownloadPreference.None;
-            // This sets _downloadingdirty, not _downloadprefdirty, so the download preference is
-            // not flagged by construction.
+            _downloadprefdirty = true;
             _downloadingdirty = true;
 
             _sharetype = ShareType.None;
@@ -1076,10 +1075,9 @@ namespace Gardalia.Objects
             {
                 FullMetaPath = changes._fullMetaPath;
             }
-            // This bypasses the setter, so _donttransferdirty is not raised by a merge.
             if (changes._donttransferdirty)
             {
-                _donttransfer = changes._donttransfer;
+                DontTransfer = changes._donttransfer;
             }
         }
 
@@ -1205,15 +1203,12 @@ namespace Gardalia.Objects
             return contained;
         }
 
-        /// <summary>
-        /// This returns the first Rename entry even if it is already processed.
-        /// </summary>
         public string GetPreviousName()
         {
             string ret = null;
             foreach (Change change in _changelog)
             {
-                if (change.Type == ChangeType.Rename)
+                if (change.Type == ChangeType.Rename && !change.Processed)
                 {
                     ret = change.OldName;
                     break;

@@ -503,8 +503,7 @@ namespace Gardalia.Objects
         {
             for (int x = 0; x < threadcount; x++)
             {
-                // Checked before each start, so a pass can go one thread past the maximum.
-                if (_currentthreads > _maxthreads)
+                if (_currentthreads >= _maxthreads)
                     break;
 
                 GardaliaThread thread = new GardaliaThread(this);

@@ -29,7 +29,7 @@ namespace Gardalia.Objects
 
             try
             {
-                if (File.Exists(logfilepath1))
+                if (System.IO.File.Exists(logfilepath1))
                 {
                     // ReadWrite sharing lets the file be read while the logger still has it open.
                     // A missing or unreadable file becomes an empty log.
@@ -54,7 +54,7 @@ namespace Gardalia.Objects
 
             try
             {
-                if (File.Exists(logfilepath2))
+                if (System.IO.File.Exists(logfilepath2))
                 {
                     using (FileStream fs2 = new FileStream(logfilepath2, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
@@ -75,7 +75,7 @@ namespace Gardalia.Objects
 
             try
             {
-                if (File.Exists(logfilepath3))
+                if (System.IO.File.Exists(logfilepath3))
                 {
                     using (FileStream fs3 = new FileStream(logfilepath3, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {

@@ -22,7 +22,7 @@ namespace Gardalia.Objects
         /// </summary>
         public int ThreadSleep
         {
-            get { return _session != null && _session.IdleState == IdleState.Busy ? _busythreadsleep : _idlethreadsleep; }
+            get { return _session != null && _session.IdleState == MachineIdleState.Busy ? _busythreadsleep : _idlethreadsleep; }
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Gardalia.Exceptions;
 using Gardalia.Win32;
 
@@ -168,9 +169,9 @@ namespace Gardalia.Objects.Threading
             uint result = WinAPI.WaitForSingleObject(_event, wait);
             if (result == 0) return true;
 
-            // When exitContext is true, any result other than signalled, including a timeout,
-            // throws AbandonedMutexException.
-            if (exitContext && result != 0)
+            // When exitContext is true, an abandoned wait throws AbandonedMutexException; a
+            // timeout returns false.
+            if (exitContext && result == WinAPI.WAIT_ABANDONED)
             {
                 throw new AbandonedMutexException();
             }

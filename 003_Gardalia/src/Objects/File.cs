@@ -1,0 +1,10 @@
+namespace Gardalia.Objects
+{
+    /// <summary>
+    /// Has no members, so it holds no data yet.
+    /// </summary>
+    public class File
+    {
+
+    }
+}
