@@ -13,7 +13,7 @@ namespace Gardalia.Tests
         private static readonly string Id = Guid.NewGuid().ToString("N");
         private static readonly string Parent = Guid.NewGuid().ToString("N");
 
-        private static byte[] WriteMap(GardaliaFileData entry, byte[] existing = null)
+        private static byte[] Write(Action<Stream> write, byte[] existing = null)
         {
             var ms = new MemoryStream();
             if (existing != null)
@@ -21,19 +21,7 @@ namespace Gardalia.Tests
                 ms.Write(existing, 0, existing.Length);
                 ms.Position = 0;
             }
-            entry.WriteMapEntry(ms);
-            return ms.ToArray();
-        }
-
-        private static byte[] WriteMeta(GardaliaFileData entry, byte[] existing = null)
-        {
-            var ms = new MemoryStream();
-            if (existing != null)
-            {
-                ms.Write(existing, 0, existing.Length);
-                ms.Position = 0;
-            }
-            entry.WriteMetaData(ms);
+            write(ms);
             return ms.ToArray();
         }
 
@@ -49,14 +37,14 @@ namespace Gardalia.Tests
 
         private static GardaliaFileData Loaded()
         {
-            return new GardaliaFileData(Id, WriteMap(NewEntry()), Path);
+            return new GardaliaFileData(Id, Write(NewEntry().WriteMapEntry), Path);
         }
 
         [Fact]
         public void MapEntryReadsBackWhatWasWritten()
         {
             GardaliaFileData written = NewEntry();
-            byte[] map = WriteMap(written);
+            byte[] map = Write(written.WriteMapEntry);
 
             var read = new GardaliaFileData(Id, map, Path);
             Assert.Equal(Parent, read.ParentId);
@@ -83,11 +71,11 @@ namespace Gardalia.Tests
         public void SecondMapWriteRewritesOnlyTheDirtyFields()
         {
             GardaliaFileData entry = NewEntry();
-            byte[] first = WriteMap(entry);
+            byte[] first = Write(entry.WriteMapEntry);
             // A marker in the deleted byte shows whether the clean fields were skipped.
             first[GardaliaFileData.OFFSET_MAP_DELETED] = 1;
             entry.FileName = "renamed.txt";
-            byte[] second = WriteMap(entry, first);
+            byte[] second = Write(entry.WriteMapEntry, first);
 
             Assert.Equal(first.Length, second.Length);
             for (int i = 0; i < first.Length; i++)
@@ -111,7 +99,7 @@ namespace Gardalia.Tests
                 ShareId = 5, ShareType = ShareType.Private, DataId = 7, Size = 123, DontTransfer = true, Checksum = 99,
                 ModifiedDate = new DateTime(2020, 5, 6, 7, 8, 9, DateTimeKind.Utc)
             };
-            byte[] meta = WriteMeta(entry);
+            byte[] meta = Write(entry.WriteMetaData);
             Assert.True(GardaliaFileData.ValidateMetaEntry(new MemoryStream(meta)));
 
             GardaliaFileData read = Loaded();
@@ -125,7 +113,7 @@ namespace Gardalia.Tests
             Assert.Equal(99UL, read.Checksum);
             Assert.Equal(entry.ModifiedDate, read.ModifiedDate);
 
-            byte[] map = WriteMap(NewEntry());
+            byte[] map = Write(NewEntry().WriteMapEntry);
             var other = new GardaliaFileData(Guid.NewGuid().ToString("N"), map, Path);
             Assert.Throws<MetadataException>(() => other.SetMetaData(meta));
             other.Deleted = true;
@@ -136,7 +124,7 @@ namespace Gardalia.Tests
             Assert.Equal(Id, copy.Id);
 
             // A fresh entry writes its download preference over an older record.
-            read.SetMetaData(WriteMeta(new GardaliaFileData(Path, Id), meta));
+            read.SetMetaData(Write(new GardaliaFileData(Path, Id).WriteMetaData, meta));
             Assert.Equal(DownloadPreference.None, read.DownloadPref);
 
             meta[7] = 9;
