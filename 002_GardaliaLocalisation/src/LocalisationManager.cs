@@ -207,9 +207,9 @@ namespace Gardalia.Localisation
             Image img;
             try
             {
-                // The "as" cast returns null when the item exists but is not an Image. Null is
-                // also returned when the item is missing, so callers must check for it.
-                img = thisManager.GetObject(PropertyName) as Image;
+                // An item stored as a stream fails the cast and is read through the stream below.
+                // Null is returned when the item is missing, so callers must check for it.
+                img = (Image)thisManager.GetObject(PropertyName);
             }
             catch
             {

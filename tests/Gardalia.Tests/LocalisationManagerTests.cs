@@ -28,6 +28,7 @@ namespace Gardalia.Tests
             Image image = _manager.GetResourceImage("Gardalia", "Placeholder");
             Assert.Equal(new Size(1, 1), image.Size);
             Assert.Null(_manager.GetResourceImage("Gardalia", "Missing"));
+            Assert.Equal(new Size(1, 1), _manager.GetResourceImage("Gardalia", "PlaceholderStream").Size);
         }
     }
 }
