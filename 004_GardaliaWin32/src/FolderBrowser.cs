@@ -16,6 +16,11 @@ namespace Gardalia.Win32
         //generic windows messages
         const int WM_USER = 0x0400;
         /// <summary>
+        /// The most characters, with the terminator, that the shell writes into a path or display
+        /// name buffer.
+        /// </summary>
+        const int MAX_PATH = 260;
+        /// <summary>
         /// Notification codes the shell sends to the browse callback. Only BFFM_INITIALIZED is
         /// handled.
         /// </summary>
@@ -193,9 +198,8 @@ namespace Gardalia.Win32
         #region Public Methods
         public DialogResult ShowDialog()
         {
-            // Receives the chosen path. 256 characters is about the classic MAX_PATH limit of 260,
-            // so a longer path may not fit.
-            StringBuilder sb = new StringBuilder(256);
+            // Receives the chosen path, up to MAX_PATH characters.
+            StringBuilder sb = new StringBuilder(MAX_PATH);
             IntPtr pidl = IntPtr.Zero;
             IntPtr listPidl = IntPtr.Zero;
 
@@ -208,9 +212,10 @@ namespace Gardalia.Win32
             bi.hwndOwner = _parent.Handle;
 
             bi.pidlRoot = listPidl;
-            // The shell writes the display name of the selected item into this field. Here it only
-            // carries the initial path in; the starting selection is set by the callback.
-            bi.pszDisplayName = _initialPath;
+            // The shell writes the display name of the selected item, up to MAX_PATH characters,
+            // into this field, so it carries a buffer of that size; the starting selection is set
+            // by the callback.
+            bi.pszDisplayName = new string('\0', MAX_PATH);
             bi.lpszTitle = _caption;
             // BIF_SHAREABLE shows remote shares and works only with the new dialog style, which is
             // why the two flags are set together.
@@ -226,9 +231,11 @@ namespace Gardalia.Win32
                 pidl = SHBrowseForFolder(ref bi);
                 // A zero pidl means the user cancelled. A zero result from SHGetPathFromIDList
                 // means the item has no file-system path, such as a virtual folder. Both give
-                // Cancel, and SelectedFolder keeps its old value.
+                // Cancel, and SelectedFolder keeps its old value; a pidl without a path is freed
+                // (freeing a zero pidl does nothing).
                 if (pidl == IntPtr.Zero || SHGetPathFromIDList(pidl, sb) == 0)
                 {
+                    Marshal.FreeCoTaskMem(pidl);
                     return DialogResult.Cancel;
                 }
                 _selectedFolder = sb.ToString();

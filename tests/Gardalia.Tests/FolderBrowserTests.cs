@@ -25,6 +25,9 @@ namespace Gardalia.Tests
             string inner = Directory.CreateDirectory(Path.Combine(root, "Grüße")).FullName;
             Assert.Equal(DialogResult.OK, Show(inner, root, out string selected));
             Assert.Equal(inner, selected);
+            string longPath = Directory.CreateDirectory(Path.Combine(root, new string('d', 258 - root.Length - 1))).FullName;
+            Assert.Equal(DialogResult.OK, Show(longPath, root, out selected));
+            Assert.Equal(longPath, selected);
 
             Assert.Equal(DialogResult.OK, Show(Path.Combine(root, "missing"), root, out selected));
             Assert.Equal(root, selected);
