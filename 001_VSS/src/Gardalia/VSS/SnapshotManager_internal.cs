@@ -15,10 +15,8 @@ namespace Gardalia.VSS {
         }
 
         protected virtual void Dispose(bool disposing) {
-            // Resources are released only on the finalizer path, when disposing is false.
-            if (!disposing) {
-                ReleaseResources();
-            }
+            // Explicit disposal and the finalizer both release the resources.
+            ReleaseResources();
         }
     }
 }

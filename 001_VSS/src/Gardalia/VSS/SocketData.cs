@@ -57,10 +57,12 @@ namespace Gardalia.VSS
 				// Stops further firings before disposal so no new idle close is queued.
 				timer.Change(Timeout.Infinite, Timeout.Infinite);
 				// Dispose with a wait handle returns at once; the handle is signaled once queued
-				// callbacks finish, but nothing waits on it here.
+				// callbacks finish, and is waited on so that it can be closed.
 				timer.Dispose(mre);
+				mre.WaitOne();
 				timer = null;
 			}
+			mre.Close();
 			if (Connection != null)
 			{
 				Connection.Close();
@@ -71,16 +73,14 @@ namespace Gardalia.VSS
 		private void TimerCallback(Object state)
 		{
 			// Runs on a thread-pool thread and may race with Terminate, which sets Connection to
-			// null.
-			Connection.Close();
+			// null, so the field is read once.
+			Connection?.Close();
 		}
 
 		protected virtual void Dispose(bool disposing)
 		{
-			if (!disposing)
-			{
-				ReleaseResources();
-			}
+			// Explicit disposal and the finalizer both release the resources.
+			ReleaseResources();
 		}
 	}
 }
