@@ -151,6 +151,10 @@ namespace Gardalia.Tests
             Assert.Equal(DownloadPreference.KeepOnline, existing.DownloadPref);
             Assert.Equal(5, existing.RowVersion[7]);
 
+            var fresh = new GardaliaFileData(Path, Id);
+            fresh.UpdateWith(changes);
+            Assert.Equal(changes.RowVersion, fresh.RowVersion);
+
             var older = new GardaliaFileData(Path, Id) { RowVersion = new byte[] { 0, 0, 0, 0, 0, 0, 0, 1 } };
             existing.UpdateWith(older);
             Assert.Equal(5, existing.RowVersion[7]);
@@ -181,6 +185,12 @@ namespace Gardalia.Tests
 
             entry.LogChange(new Change(ChangeType.Rename, "second.txt", Parent));
             Assert.Equal("second.txt", entry.GetPreviousName());
+
+            GardaliaFileData loaded = Loaded();
+            var row = new Dictionary<string, object> { { GardaliaFileData.STYPE, (short)ChangeType.Create }, { GardaliaFileData.SOLDNAME, DBNull.Value }, { GardaliaFileData.SOLDPARENTID, DBNull.Value } };
+            loaded.SetChangeLog(new List<Dictionary<string, object>> { row });
+            var read = new GardaliaFileData(Id, Write(loaded.WriteMapEntry), Path);
+            Assert.Equal(new[] { ChangeType.Create }, Array.ConvertAll(read.ChangeLog, c => c.Type));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using Gardalia.Objects;
 using Xunit;
@@ -20,6 +21,11 @@ namespace Gardalia.Tests
             Assert.NotEqual(Make("a", "b", ConflictType.Name), Make("a", null, ConflictType.Name));
             Assert.NotEqual(Make("a", "b", ConflictType.Content), Make("a", "b", ConflictType.Name));
             Assert.Equal(Make("a", null, ConflictType.Content), Make("a", null, ConflictType.Content));
+            Assert.Single(new HashSet<Conflict> { Make("a", "b", ConflictType.Name), Make("b", "a", ConflictType.Parent) });
+
+            var serverOnly = new Conflict(null, null, new ConflictFile("b", true), null, ConflictType.Name, null);
+            Assert.Equal(serverOnly, new Conflict(null, null, new ConflictFile("b", true), null, ConflictType.Name, null));
+            Assert.NotEqual(serverOnly, Make("a", "b", ConflictType.Name));
 
             Assert.False(Make("a", "b", ConflictType.Name).IsBackup);
             Assert.True(new Conflict(null, null, new ConflictFile("b", true), null, ConflictType.Name, null).IsBackup);

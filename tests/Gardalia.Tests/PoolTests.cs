@@ -58,6 +58,19 @@ namespace Gardalia.Tests
             Assert.Equal(4, pool.WaitingThreads);
             pool.Stop();
             Assert.Equal(0, pool.WaitingThreads);
+            Assert.True(SpinWait.SpinUntil(() => pool.ThreadCount == 0, 5000));
+
+            // A worker whose item throws leaves the count, so the next item gets a thread.
+            pool.SetMaxThreads(1);
+            pool.Start();
+            pool.QueueUserWorkItem(state => { throw new InvalidOperationException(); });
+            Assert.True(SpinWait.SpinUntil(() => pool.ThreadCount == 0, 5000));
+            using (var ran = new ManualResetEventSlim())
+            {
+                pool.QueueUserWorkItem(state => ran.Set());
+                Assert.True(ran.Wait(5000));
+            }
+            pool.Stop();
 
             Assert.Equal("Logging not enabled", pool.DumpThreads());
             Assert.StartsWith("Current Thread Count: 0", new GardaliaThreadPool(true).DumpThreads());

@@ -123,6 +123,12 @@ namespace Gardalia.Tests
             status.Verify(s => s.SetSmallHashingProgress("small.txt", 50, 1, 2, true));
             status.Verify(s => s.SetLargeHashingProgress("large.iso", 10, 3, 30, false));
 
+            // Clearing the monitor waits for a status call in progress.
+            bool clearedDuringCall = true;
+            status.Setup(s => s.SetP2PUpload(transfer)).Callback(() => clearedDuringCall = Task.Run(() => handler.Status_SetStatusMonitor(null)).Wait(200));
+            handler.SetP2PUpload(transfer);
+            Assert.False(clearedDuringCall);
+
             var panel = new Mock<IPreSyncPanel>();
             handler.PresyncPanel_SetPanel(panel.Object);
             handler.PresyncPanel_SetTotal(3);

@@ -156,8 +156,11 @@ namespace Gardalia.Tests
             byte[] pad = Encoding.ASCII.GetBytes("one-time pad");
             using (var owner = new Handshake())
             using (var remote = new Handshake(owner.Pack()))
+            using (var publicKey = new RSACryptoServiceProvider())
             {
                 Assert.Equal(pad, owner.Decrypt(remote.Encrypt(pad)));
+                publicKey.FromXmlString(new BinaryReader(new MemoryStream(owner.Pack())).ReadString());
+                Assert.Equal(Handshake.KEYSIZE, publicKey.KeySize);
             }
 
             using (var rsa = new RSACryptoServiceProvider(1024))

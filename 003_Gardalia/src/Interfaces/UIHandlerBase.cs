@@ -42,17 +42,22 @@ namespace Gardalia.Interfaces
 
 
 		/// <summary>
-		/// Set without taking the lock, so the getters may read the old monitor for a moment after
-		/// the swap.
+		/// Set under the lock, so a status call in progress finishes with the monitor it checked.
 		/// </summary>
 		public virtual void Status_SetStatusMonitor(IStatusMonitor statusMonitor)
 		{
-			_status = statusMonitor;
+			lock (_statusLock)
+			{
+				_status = statusMonitor;
+			}
 		}
 
 		public virtual void TaskTray_SetTaskTray(ITaskTrayIcon taskTrayIcon)
 		{
-			_taskTrayIcon = taskTrayIcon;
+			lock (_statusLock)
+			{
+				_taskTrayIcon = taskTrayIcon;
+			}
 		}
 
 		/// <summary>

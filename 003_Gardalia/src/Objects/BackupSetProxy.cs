@@ -9,10 +9,8 @@ namespace Gardalia.Objects
     /// </summary>
     public class BackupSetProxy : IBackupSetProxy
     {
-        private BackupSetCommitCallback _callback = null;
         private IUserSession _session = null;
         private IBackupSet _backupSet = null;
-        private IFileProgress _progressDlg = null;
 
         public BackupSetProxy(IBackupSet backupSet, IUserSession session)
         {
@@ -59,16 +57,12 @@ namespace Gardalia.Objects
         }
 
         /// <summary>
-        /// Stores the progress dialog and callback in fields before starting the thread, because
-        /// the thread method takes no arguments and reads them from there.
+        /// Hands the progress dialog and callback to the thread, so each call commits with its own.
         /// </summary>
         public void CommitAsync(IFileProgress progressDlg, BackupSetCommitCallback callback)
         {
-            _callback = callback;
-            _progressDlg = progressDlg;
-            // Starts a new foreground thread on every call, and a second call before the first
-            // finishes overwrites the stored callback and dialog.
-            System.Threading.Thread thread = new System.Threading.Thread(CommitInBackground);
+            // Starts a new foreground thread on every call.
+            System.Threading.Thread thread = new System.Threading.Thread(() => CommitInBackground(progressDlg, callback));
             thread.Start();
         }
 
@@ -76,22 +70,22 @@ namespace Gardalia.Objects
 		/// Runs on the worker thread, so the callback fires on that thread and not on the UI
 		/// thread.
 		/// </summary>
-		private void CommitInBackground()
+		private void CommitInBackground(IFileProgress progressDlg, BackupSetCommitCallback callback)
 		{
             try
             {
-                Commit(_progressDlg);
-                if (_callback != null)
+                Commit(progressDlg);
+                if (callback != null)
                 {
-                    _callback(BackupResult.AllSucceeded);
+                    callback(BackupResult.AllSucceeded);
                 }
             }
             catch (Exception)
             {
-                if (_callback != null)
+                if (callback != null)
                 {
                     // Any failure is reported as SomeFailed; AllFailed is never produced here.
-                    _callback(BackupResult.SomeFailed);
+                    callback(BackupResult.SomeFailed);
                 }
             }
 		}

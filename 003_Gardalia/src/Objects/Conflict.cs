@@ -125,17 +125,18 @@ namespace Gardalia.Objects
 
 			// The swapped comparison makes a conflict seen from the server side equal to the same
 			// conflict seen from the client side.
-			return (_clientfile.Id == ((Conflict)obj).ClientFile.Id && _serverfile.Id == ((Conflict)obj).ServerFile.Id) ||
-				(_clientfile.Id == ((Conflict)obj).ServerFile.Id && _serverfile.Id == ((Conflict)obj).ClientFile.Id);
+			// A one-sided conflict may have no client file, so its id is read as null.
+			return (_clientfile?.Id == ((Conflict)obj).ClientFile?.Id && _serverfile.Id == ((Conflict)obj).ServerFile.Id) ||
+				(_clientfile?.Id == ((Conflict)obj).ServerFile.Id && _serverfile.Id == ((Conflict)obj).ClientFile?.Id);
 		}
 
 		/// <summary>
-		/// Returns the default per-object hash while Equals compares contents, so equal conflicts
-		/// can hash differently in hash-based collections.
+		/// Hashes what Equals compares: whether the type is Content and the file ids in either
+		/// order, so equal conflicts hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (_type == ConflictType.Content ? 1 : 0) ^ (_clientfile?.Id?.GetHashCode() ?? 0) ^ (_serverfile?.Id?.GetHashCode() ?? 0);
 		}
 	}
 }

@@ -1033,9 +1033,10 @@ namespace Gardalia.Objects
             {
                 ReadOnly = changes._readonly;
             }
-            // The incoming version is only taken if it is newer. It is cloned so that later
+            // The incoming version is only taken if it is newer, or of another length, as the
+            // first version replacing the empty one of a new object. It is cloned so that later
             // changes to the other object's array cannot alter this one.
-            if (changes._rowversiondirty && RowVersionGreater(changes._rowversion, _rowversion))
+            if (changes._rowversiondirty && (changes._rowversion.Length != _rowversion.Length || RowVersionGreater(changes._rowversion, _rowversion)))
             {
                 RowVersion = (byte[])changes._rowversion.Clone();
             }
@@ -1576,8 +1577,10 @@ namespace Gardalia.Objects
                         if (!c.Processed)
                         {
                             bw.Write((short)c.Type);
-                            bw.Write(c.OldName);
-                            bw.Write(c.OldParentId);
+                            // A null old name or parent, as SetChangeLog makes from DBNull, is
+                            // written as an empty string, since BinaryWriter rejects null.
+                            bw.Write(c.OldName ?? string.Empty);
+                            bw.Write(c.OldParentId ?? string.Empty);
                         }
                     }
                     _changelogdirty = false;

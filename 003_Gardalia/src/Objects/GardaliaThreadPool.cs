@@ -176,6 +176,8 @@ namespace Gardalia.Objects
 
             private void ThreadProc()
             {
+                // Set once RemoveThread has taken this worker off the count.
+                bool removed = false;
                 try
                 {
                     if (_work != null)
@@ -197,6 +199,7 @@ namespace Gardalia.Objects
                             // worker keeps looping and waits again.
                             if (_owner.RemoveThread(this))
                             {
+                                removed = true;
                                 break;
                             }
                         }
@@ -213,6 +216,11 @@ namespace Gardalia.Objects
                 }
                 finally
                 {
+                    // A worker that leaves after Stop or a throwing work item leaves the count too.
+                    if (!removed)
+                    {
+                        _owner.RemoveThread(this, true);
+                    }
                     if (_waitEntry != null)
                     {
                         _waitEntry.Close();
@@ -227,8 +235,7 @@ namespace Gardalia.Objects
         private readonly bool _logthreads;
 
         /// <summary>
-        /// All access to the queue and the waiter list goes through lock(this), except in
-        /// StopThreads.
+        /// All access to the queue and the waiter list goes through lock(this).
         /// </summary>
         private volatile Queue<WaitClass> _work = new Queue<WaitClass>();
         private volatile LinkedList<WaiterClass> _waiters = new LinkedList<WaiterClass>();
@@ -454,25 +461,28 @@ namespace Gardalia.Objects
         }
 
         /// <summary>
-        /// Reads the count without the pool lock, so two threads can both pass the minimum check at
-        /// the same moment.
+        /// Checks and lowers the count under the pool lock, so two idle threads cannot both pass
+        /// the minimum check at the same moment. An exiting thread is removed whatever the minimum.
         /// </summary>
-        internal bool RemoveThread(GardaliaThread thread)
+        internal bool RemoveThread(GardaliaThread thread, bool exiting = false)
         {
-            if (_currentthreads <= _minthreads)
-                return false;
-
-            if (_logthreads)
+            lock (this)
             {
-                lock (_threads)
+                if (!exiting && _currentthreads <= _minthreads)
+                    return false;
+
+                if (_logthreads)
                 {
-                    _threads.Remove(thread);
+                    lock (_threads)
+                    {
+                        _threads.Remove(thread);
+                    }
                 }
+
+                Interlocked.Decrement(ref _currentthreads);
+
+                return true;
             }
-
-            Interlocked.Decrement(ref _currentthreads);
-
-            return true;
         }
 
         private void StartThread(WaitClass work)
@@ -528,12 +538,12 @@ namespace Gardalia.Objects
         /// </summary>
         private void StopThreads()
         {
-            lock (_work)
+            lock (this)
             {
                 _work.Clear();
             }
 
-            lock (_waiters)
+            lock (this)
             {
                 while (_waiters.Count > 0)
                 {

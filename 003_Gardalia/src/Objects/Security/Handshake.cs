@@ -33,7 +33,7 @@ namespace Gardalia.Objects.Security {
             try {
                 if (generate) {
                 
-                    CspParameters csppar = new CspParameters(KEYSIZE)
+                    CspParameters csppar = new CspParameters()
                     {
                         ProviderType = 1, //Constant for PROV_RSA_FULL
                         KeyNumber = 1, //Constant for AT_KEYEXCHANGE
@@ -41,7 +41,7 @@ namespace Gardalia.Objects.Security {
                         Flags = CspProviderFlags.UseArchivableKey
                     };
 
-                    _rsa = new RSACryptoServiceProvider(csppar)
+                    _rsa = new RSACryptoServiceProvider(KEYSIZE, csppar)
                     {
                         PersistKeyInCsp = false
                     };
