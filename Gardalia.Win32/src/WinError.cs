@@ -140,11 +140,7 @@ namespace Gardalia.Win32
         public const int INVALID_EVENT_COUNT = 0x97;
         public const int TOO_MANY_MUXWAITERS = 0x98;
         public const int INVALID_LIST_FORMAT = 0x99;
-        /// <summary>
-        /// The name carries the type name Int32 in its text. It is a plain identifier; GetErrorName
-        /// returns it exactly as written.
-        /// </summary>
-        public const int LABEL_TOO_Int32 = 0x9a;
+        public const int LABEL_TOO_LONG = 0x9a;
         public const int TOO_MANY_TCBS = 0x9b;
         public const int SIGNAL_REFUSED = 0x9c;
         public const int DISCARDED = 0x9d;
@@ -182,11 +178,7 @@ namespace Gardalia.Win32
         public const int NO_SIGNAL_SENT = 0xcd;
         public const int FILENAME_EXCED_RANGE = 0xce;
         public const int RING2_STACK_IN_USE = 0xcf;
-        /// <summary>
-        /// Same naming as LABEL_TOO_Int32 above: the identifier is returned verbatim by the lookup,
-        /// so renaming it changes what callers see.
-        /// </summary>
-        public const int META_EXPANSION_TOO_Int32 = 0xd0;
+        public const int META_EXPANSION_TOO_LONG = 0xd0;
         public const int INVALID_SIGNAL_NUMBER = 0xd1;
         public const int THREAD_1_INACTIVE = 0xd2;
         public const int LOCKED = 0xd4;
