@@ -42,7 +42,7 @@ namespace Gardalia.Interfaces
 		/// transfer can resume from that position.
 		/// </summary>
 		public abstract void GetPartialDetails(GardaliaFileData fileData, long dataid, out ulong partialChecksum, out long position, out byte[] partialHash);
-		public abstract void SetPartialDetails(GardaliaFileData fileData, long dataid, ulong partialCheckum, long position, byte[] partialhash);
+		public abstract void SetPartialDetails(GardaliaFileData fileData, long dataid, ulong partialChecksum, long position, byte[] partialhash);
 		public abstract void MoveFileToLive(GardaliaFileData fileData, long dataid);
 		public abstract void SetFileLength(GardaliaFileData fileData, long dataid, long length);
 

@@ -51,43 +51,43 @@ namespace Gardalia.Objects {
             if (guidBytes == null || guidBytes.Length != 16)
                 throw new ArgumentException($"Bytes must be an array of 16 bytes", nameof(guidBytes));
 
-            byte[] s_validGuidBytes = new byte[32];
+            byte[] guidChars = new byte[32];
 
             int i = 0;
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[3] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[3]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[2] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[2]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[1] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[1]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[0] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[0]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[5] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[5]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[4] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[4]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[7] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[7]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[6] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[6]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[8] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[8]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[9] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[9]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[10] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[10]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[11] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[11]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[12] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[12]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[13] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[13]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[14] >> 4);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[14]);
-            s_validGuidBytes[i++] = HexToCharByte(guidBytes[15] >> 4);
-            s_validGuidBytes[i] = HexToCharByte(guidBytes[15]);
+            guidChars[i++] = HexToCharByte(guidBytes[3] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[3]);
+            guidChars[i++] = HexToCharByte(guidBytes[2] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[2]);
+            guidChars[i++] = HexToCharByte(guidBytes[1] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[1]);
+            guidChars[i++] = HexToCharByte(guidBytes[0] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[0]);
+            guidChars[i++] = HexToCharByte(guidBytes[5] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[5]);
+            guidChars[i++] = HexToCharByte(guidBytes[4] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[4]);
+            guidChars[i++] = HexToCharByte(guidBytes[7] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[7]);
+            guidChars[i++] = HexToCharByte(guidBytes[6] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[6]);
+            guidChars[i++] = HexToCharByte(guidBytes[8] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[8]);
+            guidChars[i++] = HexToCharByte(guidBytes[9] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[9]);
+            guidChars[i++] = HexToCharByte(guidBytes[10] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[10]);
+            guidChars[i++] = HexToCharByte(guidBytes[11] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[11]);
+            guidChars[i++] = HexToCharByte(guidBytes[12] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[12]);
+            guidChars[i++] = HexToCharByte(guidBytes[13] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[13]);
+            guidChars[i++] = HexToCharByte(guidBytes[14] >> 4);
+            guidChars[i++] = HexToCharByte(guidBytes[14]);
+            guidChars[i++] = HexToCharByte(guidBytes[15] >> 4);
+            guidChars[i] = HexToCharByte(guidBytes[15]);
 
-            return Encoding.UTF8.GetString(s_validGuidBytes);
+            return Encoding.UTF8.GetString(guidChars);
         }
 
         private static byte HexToCharByte(int hexByte) {

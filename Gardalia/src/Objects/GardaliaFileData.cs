@@ -2123,7 +2123,7 @@ namespace Gardalia.Objects
 
             bool downloading = br.ReadBoolean();
             bool online = br.ReadBoolean();
-            bool readable = br.ReadBoolean();
+            bool readOnly = br.ReadBoolean();
             bool hidden = br.ReadBoolean();
             bool uploading = br.ReadBoolean();
 
@@ -2181,7 +2181,7 @@ namespace Gardalia.Objects
             {
                 return false;
             }
-            bool downloadling = br.ReadBoolean();			// Duplicate value, retained for compat.
+            bool downloading = br.ReadBoolean();			// Duplicate value, retained for compat.
             bool unusedmapb1 = br.ReadBoolean();
             bool unusedb2 = br.ReadBoolean();
             bool unusedb3 = br.ReadBoolean();

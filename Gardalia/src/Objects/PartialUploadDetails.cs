@@ -58,20 +58,20 @@ namespace Gardalia.Objects {
 		/// All three members must be set, because each one is packed before anything is written.
 		/// </summary>
 		public byte[] Pack() {
-			byte[] tmp_base = _basedata.Pack();
-			byte[] tmp_partial = _partialdata.Pack();
-			byte[] tmp_new = _newdata.Pack();
+			byte[] baseBytes = _basedata.Pack();
+			byte[] partialBytes = _partialdata.Pack();
+			byte[] newBytes = _newdata.Pack();
 
 			using (MemoryStream ms = new MemoryStream()) {
 				using (BinaryWriter writer = new BinaryWriter(ms)) {
-					writer.Write((int)tmp_base.Length);
-					writer.Write(tmp_base);
+					writer.Write((int)baseBytes.Length);
+					writer.Write(baseBytes);
 
-					writer.Write((int)tmp_partial.Length);
-					writer.Write(tmp_partial);
+					writer.Write((int)partialBytes.Length);
+					writer.Write(partialBytes);
 
-					writer.Write((int)tmp_new.Length);
-					writer.Write(tmp_new);
+					writer.Write((int)newBytes.Length);
+					writer.Write(newBytes);
 				}
 
 				return ms.ToArray();

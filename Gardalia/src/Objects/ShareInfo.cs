@@ -124,14 +124,14 @@ namespace Gardalia.Objects {
 					_storeaddresses = reader.ReadBoolean();
 					_shareid = reader.ReadInt64();
 
-					var tmp_count = reader.ReadInt32();
+					var count = reader.ReadInt32();
 					// Each address needs at least one length byte, so a count above the bytes left
 					// cannot be valid and throws.
-					if (tmp_count < 0 || tmp_count > ms.Length - ms.Position) {
+					if (count < 0 || count > ms.Length - ms.Position) {
 						throw new InvalidDataException("Invalid address count.");
 					}
-					_addresses = new string[tmp_count];
-					for (var index = 0; index < tmp_count; index++) {
+					_addresses = new string[count];
+					for (var index = 0; index < count; index++) {
 						_addresses[index] = reader.ReadString();
 					}
 

@@ -109,8 +109,8 @@ namespace Gardalia.Objects.Security {
         /// <returns></returns>
         public byte[] Pack() {
             using (MemoryStream ms = new MemoryStream()) {
-                using (BinaryWriter br = new BinaryWriter(ms)) {
-                    br.Write(_publicKey);
+                using (BinaryWriter bw = new BinaryWriter(ms)) {
+                    bw.Write(_publicKey);
                 }
                 return ms.ToArray();
             }
