@@ -91,7 +91,7 @@ namespace Gardalia.Communications
 
         public long Usage
         {
-            get { return (long)Count * (long)BufferSize; }
+            get { return (long)Count * BufferSize; }
         }
 
         public MemBuffer GetNextFreeBuffer()

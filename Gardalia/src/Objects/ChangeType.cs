@@ -5,13 +5,13 @@ namespace Gardalia.Objects
     /// </summary>
     public enum ChangeType : short
     {
-        Create = (short)1,
-        Move = (short)2,
-        Delete = (short)3,
-        Rename = (short)4,
-        Contents = (short)5,
-        Update = (short)6,
-        Duplicate = (short)7,
-        Upload = (short)8
+        Create = 1,
+        Move = 2,
+        Delete = 3,
+        Rename = 4,
+        Contents = 5,
+        Update = 6,
+        Duplicate = 7,
+        Upload = 8
     };
 }

@@ -10,9 +10,9 @@ namespace Gardalia.Objects {
 
         public static void WriteGuid(this BinaryWriter writer, byte[] guidBytes) {
             if (guidBytes == null || guidBytes.Length != 16)
-                throw new ArgumentException($"Bytes must be an array of 16 bytes", nameof(guidBytes));
+                throw new ArgumentException("Bytes must be an array of 16 bytes", nameof(guidBytes));
 
-            writer.Write((byte)(32));
+            writer.Write((byte)32);
             writer.Write(HexToCharByte(guidBytes[3] >> 4));
             writer.Write(HexToCharByte(guidBytes[3]));
             writer.Write(HexToCharByte(guidBytes[2] >> 4));
@@ -49,7 +49,7 @@ namespace Gardalia.Objects {
 
         public static string ToGuidString(this byte[] guidBytes) {
             if (guidBytes == null || guidBytes.Length != 16)
-                throw new ArgumentException($"Bytes must be an array of 16 bytes", nameof(guidBytes));
+                throw new ArgumentException("Bytes must be an array of 16 bytes", nameof(guidBytes));
 
             byte[] guidChars = new byte[32];
 

@@ -5,9 +5,9 @@ namespace Gardalia.Objects
 	/// </summary>
 	public enum FileState : short
 	{
-		New = (short)1,
-		Deleted = (short)2,
-		Changed = (short)3,
-		Normal = (short)4
+		New = 1,
+		Deleted = 2,
+		Changed = 3,
+		Normal = 4
 	}
 }

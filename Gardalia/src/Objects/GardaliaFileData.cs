@@ -1127,7 +1127,7 @@ namespace Gardalia.Objects
                 long timestamp = br.ReadInt64();
                 // Zero, or any value beyond the largest tick count a DateTime can hold, is read as
                 // MinValue. This keeps a corrupt timestamp from throwing in FromFileTimeUtc.
-                _modifieddate = (timestamp == 0 || timestamp > 3155378975999999999) ? DateTime.MinValue : DateTime.FromFileTimeUtc(timestamp);
+                _modifieddate = (timestamp == 0 || timestamp > DateTime.MaxValue.Ticks) ? DateTime.MinValue : DateTime.FromFileTimeUtc(timestamp);
             }
 
             // An id of "Copy" marks an object whose real id is taken from the metadata. For any
@@ -2265,7 +2265,7 @@ namespace Gardalia.Objects
                 bw.Write(parent);
                 bw.Write(filename.PadRight(MAX_FILENAME, '\0'));
                 bw.Write(string.Empty.PadRight(HASH_LENGTH, '\0'));
-                map = (byte[])ms.ToArray();
+                map = ms.ToArray();
             }
             return map;
         }

@@ -108,7 +108,7 @@ namespace Gardalia.Objects
             {
                 using (BinaryWriter bw = new BinaryWriter(ms))
                 {
-                    byte[] compressed = new byte[0];
+                    byte[] compressed;
 
                     //compress our logs into a single byte array
                     using (MemoryStream logStream = new MemoryStream())
@@ -127,9 +127,9 @@ namespace Gardalia.Objects
                     bw.Write(_message);
                     // The lengths are needed to split the single decompressed stream back into
                     // three logs.
-                    bw.Write((int)_log1.Length);
-                    bw.Write((int)_log2.Length);
-                    bw.Write((int)_log3.Length);
+                    bw.Write(_log1.Length);
+                    bw.Write(_log2.Length);
+                    bw.Write(_log3.Length);
                     bw.Write(compressed);
                 }
 

@@ -64,13 +64,13 @@ namespace Gardalia.Objects {
 
 			using (MemoryStream ms = new MemoryStream()) {
 				using (BinaryWriter writer = new BinaryWriter(ms)) {
-					writer.Write((int)baseBytes.Length);
+					writer.Write(baseBytes.Length);
 					writer.Write(baseBytes);
 
-					writer.Write((int)partialBytes.Length);
+					writer.Write(partialBytes.Length);
 					writer.Write(partialBytes);
 
-					writer.Write((int)newBytes.Length);
+					writer.Write(newBytes.Length);
 					writer.Write(newBytes);
 				}
 

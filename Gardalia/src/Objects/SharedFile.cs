@@ -60,7 +60,7 @@ namespace Gardalia.Objects {
 					writer.Write((Int16)_sharetype);
 					// DateTime.MinValue is sent as 0, meaning no deleted date; any other value is
 					// sent as a UTC file time.
-					writer.Write((_deleteddate == DateTime.MinValue) ? (Int64)0 : _deleteddate.ToFileTimeUtc());
+					writer.Write((_deleteddate == DateTime.MinValue) ? 0 : _deleteddate.ToFileTimeUtc());
 				}
 				return ms.ToArray();
 			}

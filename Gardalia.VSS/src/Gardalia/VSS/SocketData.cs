@@ -36,7 +36,7 @@ namespace Gardalia.VSS
 			if(Connection != null) {
 				Connection.Close();
 				if(Connection != null)
-					((IDisposable)Connection).Dispose();
+					Connection.Dispose();
 				Connection = null;
 			}
 			if(RequestData != null)

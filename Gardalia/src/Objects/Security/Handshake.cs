@@ -50,7 +50,7 @@ namespace Gardalia.Objects.Security {
                     this._publicKey = _rsa.ToXmlString(false);
                 }
             } catch (Exception ex) {
-                Trace.WriteLineIf(LDTraceSwitches.GlobalSwitch.TraceError, $"Error in handshake constructor\r\n{ex.ToString()}");
+                Trace.WriteLineIf(LDTraceSwitches.GlobalSwitch.TraceError, $"Error in handshake constructor\r\n{ex}");
                 throw;
             }
         }

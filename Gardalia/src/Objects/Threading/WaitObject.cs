@@ -150,13 +150,12 @@ namespace Gardalia.Objects.Threading
         {
             // Only a result of 0, meaning the event was signalled, counts as success; timeouts and
             // failures return false.
-            return WinAPI.WaitForSingleObject(_event, -1) == 0;
+            return WinAPI.WaitForSingleObject(_event, Timeout.Infinite) == 0;
         }
 
         public bool WaitOne(int wait)
         {
-            uint result = WinAPI.WaitForSingleObject(_event, wait);
-            return result == 0;
+            return WinAPI.WaitForSingleObject(_event, wait) == 0;
         }
 
         /// <summary>
