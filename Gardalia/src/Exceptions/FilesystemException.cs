@@ -17,10 +17,10 @@ namespace Gardalia.Exceptions
 
         }
 
-        public FilesystemException(int num)
+        public FilesystemException(int winError)
             : base()
         {
-            WinError = num;
+            WinError = winError;
         }
     }
 }
