@@ -250,7 +250,7 @@ namespace Gardalia.Win32
             }
         }
 
-        public delegate int BrowseCallBackProc(IntPtr hwnd, int msg, IntPtr lp, IntPtr wp);
+        public delegate int BrowseCallBackProc(IntPtr hwnd, int msg, IntPtr lp, IntPtr lpData);
 
         /// <summary>
         /// Runs on the dialog's thread. Returning zero is expected for every message.
